@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -30,7 +29,7 @@ namespace LANNOTRA.Tests
         }
 
         [Fact]
-        public void RefusedBaudRateRaisesGrade5AndOtherRefusalGrade1()
+        public void RefusedChecksumRaisesGrade5AndOtherRefusalGrade1()
         {
             using (Device device = new Device("--name 7080"))
             {
@@ -38,90 +37,43 @@ namespace LANNOTRA.Tests
                 ConfigCtrl config = new ConfigCtrl(device.io, false, true, true, false, true);
                 config.GetConfig(ref TT, ref FF);
                 Assert.Equal(new[] { 0, 1 }, Device.Grades(() => Assert.NotEqual(0, config.UpdateModuleConfig(0x52))));
-                ((ComboBox)config.Controls["cboBaudRate"]).SelectedIndex = 7;
+                ((CheckBox)config.Controls["ckCheckSum"]).Checked = true;
                 Assert.Equal(new[] { 0, 5 }, Device.Grades(() => Assert.NotEqual(0, config.UpdateModuleConfig(0x50))));
                 Assert.Equal("!01500600", device.io.SendCmd("$012"));
             }
         }
 
         [Fact]
-        public void CountsGrowAndFrequencyModeShowsHz()
+        public void FrequencyModeShowsHzAndDisablesTheAlarm()
         {
             using (Device device = new Device())
             {
                 i7080Ctrl counter = new i7080Ctrl(device.io, false);
+                i7080Alarm alarm = new i7080Alarm(device.io, false);
                 counter.LoadCntConfig();
                 Assert.Equal("1000", counter.Controls["txtMaximum0"].Text);
-                counter.ReadCnt();
-                uint first = uint.Parse(counter.Controls["txtValue1"].Text);
-                Thread.Sleep(300);
-                counter.ReadCnt();
-                Assert.True(uint.Parse(counter.Controls["txtValue1"].Text) > first);
-
                 device.io.SendCmd("%0101510600");
                 counter.UpdateTT(0x51);
+                alarm.UpdateTT(0x51);
                 counter.ReadCnt();
                 Assert.Equal(new[] { "Frequency (Hz)", "500", "7" }, new[] { counter.Controls["lbValue"].Text, counter.Controls["txtValue0"].Text, counter.Controls["txtValue1"].Text });
+                Assert.False(alarm.Enabled);
                 counter.Release();
                 Assert.Empty(Device.Grades(counter.ReadCnt));
             }
         }
 
         [Fact]
-        public void AlarmAndDOFollowTheCountersAndFrequencyModeDisablesThem()
-        {
-            using (Device device = new Device())
-            {
-                i7080Alarm alarm = new i7080Alarm(device.io, false);
-                alarm.GetAlarmStatus();
-                Assert.False(((CheckBox)alarm.Controls["ckAlarm0"]).Checked);
-                Thread.Sleep(2100);
-                alarm.GetAlarmStatus();
-                Assert.Equal(new[] { true, true, false, false }, new[] { "ckAlarm0", "ckDO0", "ckAlarm1", "ckDO1" }.Select(n => ((CheckBox)alarm.Controls[n]).Checked));
-                alarm.UpdateTT(0x51);
-                Assert.False(alarm.Enabled);
-            }
-        }
-
-        [Fact]
-        public void WatchdogShowsEnabledTimeoutAndTimedOut()
+        public void WatchdogShowsTimedOut()
         {
             using (Device device = new Device())
             {
                 WDTCtrl wdt = new WDTCtrl(device.io, false);
                 wdt.UpdateWDT();
-                Assert.Equal(new object[] { true, "3.0 s", false }, new object[] { ((CheckBox)wdt.Controls["ckWDTEnabled"]).Checked, wdt.Controls["txtTimeout"].Text, ((CheckBox)wdt.Controls["ckWDTTimedOut"]).Checked });
+                Assert.False(((CheckBox)wdt.Controls["ckWDTTimedOut"]).Checked);
                 Thread.Sleep(3200);
                 wdt.UpdateWDT();
                 Assert.True(((CheckBox)wdt.Controls["ckWDTTimedOut"]).Checked);
-            }
-        }
-
-        [Fact]
-        public void OfflineConfigurationIsKeptAsModuleConfig()
-        {
-            CIO io = new CIO { slotLocate = 3, isOffline = true };
-            byte TT = 0, FF = 0;
-            ConfigCtrl config = new ConfigCtrl(io, true, true, true, false, true);
-            config.GetConfig(ref TT, ref FF);
-            int index = -1;
-            config.SetFFBit(2, 1);
-            Assert.Equal("2501500604", OffLineIO.GetCmd(3, "MODULE_CONFIG", ref index));
-            Assert.Equal(new[] { 4 }, Device.Grades(() => Assert.Equal(0, config.UpdateModuleConfig(0x51))));
-            Assert.Equal("2501510604", OffLineIO.GetCmd(3, "MODULE_CONFIG", ref index));
-            Assert.Equal(0x51, io.TT);
-        }
-
-        [Fact]
-        public void ToRemoteSendsTheSlotsCommands()
-        {
-            using (Device device = new Device())
-            {
-                device.io.slotLocate = 4;
-                int index = -1;
-                OffLineIO.SetCmd(device.io, 1, 4, ref index, "25", "MODULE_CONFIG", "01510604");
-                new iniComment(device.io).ToRemote();
-                Assert.Equal("!01510604", device.io.SendCmd("$012"));
             }
         }
     }

@@ -113,9 +113,13 @@ namespace LANNOTRA.Tests
         {
             using (Device device = new Device())
             {
-                string[] shown = null;
-                Device.Dialog(device.Address, form => shown = new[] { "ckWDTEnabled", "txtTimeout" }.Select(n => Get<WDTCtrl>(form, "wdt").Controls[n]).Select(c => c.Text + (c is CheckBox ? ((CheckBox)c).Checked.ToString() : "")).ToArray());
-                Assert.Equal(new[] { "Host Watchdog EnabledTrue", "3.0 s" }, shown);
+                object[] shown = null;
+                Device.Dialog(device.Address, form =>
+                {
+                    WDTCtrl wdt = Get<WDTCtrl>(form, "wdt");
+                    shown = new object[] { ((CheckBox)wdt.Controls["ckWDTEnabled"]).Checked, wdt.Controls["txtTimeout"].Text };
+                });
+                Assert.Equal(new object[] { true, "3.0 s" }, shown);
             }
         }
 

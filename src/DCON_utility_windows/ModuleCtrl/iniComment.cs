@@ -12,9 +12,9 @@ namespace LANNOTRA
         public iniComment(CIO io)
             : base(io, true)
         {
-            Size = new System.Drawing.Size(280, 38);
-            lbTarget = Add(new Label(), "lbTarget", "", 0, 0, 280);
-            lbResult = Add(new Label(), "lbResult", "", 0, 19, 280);
+            Size = new System.Drawing.Size(250, 38);
+            lbTarget = Add(new Label(), "lbTarget", "", 0, 0, 250);
+            lbResult = Add(new Label(), "lbResult", "", 0, 19, 250);
             ShowTarget();
         }
 

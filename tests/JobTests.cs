@@ -170,6 +170,13 @@ namespace LANNOTRA.Tests
                 Assert.Equal("7080B Firmware[B207] [Offline Configuration]", title);
                 Assert.Equal("!01510604", device.io.SendCmd("$012"));
             }
+            using (Device device = new Device())
+            {
+                // In an RU-87K unit the dialog has no iniComment: the setting is kept as MODULE_CONFIG.
+                Assert.Empty(Device.Dialog(device.Address + " --remote --slot 3 --ru87k", form => Select(form, 1, 1), Set));
+                int index = -1;
+                Assert.Equal("2501510604", OffLineIO.GetCmd(3, "MODULE_CONFIG", ref index));
+            }
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Does DCON Utility's part, not the real host: connects to the module, reads its name and firmware
 // as the host's search does, fills the CIO and calls the plug-in.
-// PluginHost HOST:PORT [AA] [--debug] [--log] [--slot N] [--remote]
+// PluginHost HOST:PORT [AA] [--debug] [--log] [--slot N] [--remote] [--ru87k]
 // PluginHost --offline ID FIRMWARE [--slot N]
 using System;
 using System.Collections.Generic;
@@ -21,6 +21,7 @@ namespace LANNOTRA
                 else if (args[i] == "--log") Utility.LogProtocol = true;
                 else if (args[i] == "--slot") io.slotLocate = short.Parse(args[++i]);
                 else if (args[i] == "--remote") io.isRemote = true;
+                else if (args[i] == "--ru87k") io.module.ru87K = true;
                 else if (args[i] == "--offline") io.isOffline = true;
                 else rest.Add(args[i]);
             }

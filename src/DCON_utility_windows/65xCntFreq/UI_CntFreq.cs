@@ -315,7 +315,7 @@ namespace LANNOTRA
                 short Ret = 0;
                 string typeCode = "";
 
-                if (gIO.isRemote)
+                if (gIO.isRemote && iniCtrl != null)
                 {
                     iniCtrl.ToRemote();
                 }
@@ -455,7 +455,7 @@ namespace LANNOTRA
             lstAbout.Items.Add(ioConfig.assemName + ".dll Version :" + ioConfig.assemVer);
             lstAbout.Items.Add(i7080.assemName + ".dll Version :" + i7080.assemVer);
             lstAbout.Items.Add(alarmConfig.assemName + ".dll Version :" + alarmConfig.assemVer);
-            if (gIO.isRemote)
+            if (gIO.isRemote && iniCtrl != null)
                 lstAbout.Items.Add(iniCtrl.assemName + ".dll Version :" + iniCtrl.assemVer);
         }
         //-------------------------------------

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace LANNOTRA.Tests
 {
-    // One test a job of the dialog, started as PluginHost starts it, against the stand-in.
-    public class JobTests
+    // What the dialog does, started as PluginHost starts it, against the stand-in.
+    public class DialogTests
     {
         static T Get<T>(UI_CntFreq form, string name)
         {

@@ -1,5 +1,5 @@
 // Stand-in for an I-7080(B) counter/frequency module (not the real device): listens on
-// 127.0.0.1:PORT and answers the DCON commands of shared/I7080.md from the state it keeps.
+// 127.0.0.1:PORT and answers the I-7080's DCON commands from the state it keeps.
 // I7080 PORT [--address AA] [--name 7080B] [--firmware B2.07] [--init]
 using System;
 using System.Net;
